@@ -8,8 +8,26 @@ using System.Windows.Markup;
 using AITrafficEditor.Data;
 using System.Windows.Threading;
 using System.Threading;
-using AITrafficEditor.Aircraft;
 namespace AITrafficEditor {
+	public partial class App : Application {
+		private void OnDispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e) {
+			new Unhandled(e.Exception).ShowDialog();
+			e.Handled = true;
+		}
+	}
+	public partial class Window1 : Window {
+		public Window1() {
+			InitializeComponent();
+		}
+	}
+	public partial class ReadMe : Window {
+		public ReadMe() {
+			InitializeComponent();
+		}
+		private void Button_Click(object sender, RoutedEventArgs e) {
+			Close();
+		}
+	}
 	public partial class Unhandled : Window {
 		private Exception ex;
 		public Unhandled(Exception ex) {

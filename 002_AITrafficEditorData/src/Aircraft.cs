@@ -112,7 +112,7 @@ namespace AITrafficEditor.Data
             {
                 if (value != maxAltitude)
                 {
-                    if ((value <= 0) && (value >= 1000)) throw new ArgumentException("Maximum altitude not set!");
+                    if ((value <= 0) || (value >= 1000)) throw new ArgumentException("Maximum altitude not set!");
                     maxAltitude = value; OnPropertyChanged("MaxAltitude");
                 }
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -537,6 +538,24 @@ namespace AITrafficEditor.Data
                             Add(newAircraft);
                         });
                     }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes the catalogue to the given file in the simulator's type list layout that
+        /// LoadFsxCSV reads: one line per aircraft, fourteen comma-separated fields.
+        /// </summary>
+        public void SaveFsxCSV(string path)
+        {
+            using (StreamWriter writer = File.CreateText(path))
+            {
+                foreach (Aircraft item in this)
+                {
+                    writer.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11},{12},{13}",
+                        item.TypeKey, item.Title, item.CruiseSpeed, item.MinRange, item.MaxRange, item.MinAltitude, item.MaxAltitude,
+                        item.MinRunwayLength, ParseRunwayType(item.RunwayType), item.Radius, ParseParkingType(item.ParkingType),
+                        item.IfrUsagePercentage, TrueOrFalse(item.IsAutoRoute), TrueOrFalse(item.IsTouchAndGo)));
                 }
             }
         }

@@ -4,7 +4,6 @@ using System.Text;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
-using AITrafficEditor.Aircraft;
 using System.Windows.Data;
 using System.Windows.Forms;
 using System.IO;

@@ -5,6 +5,7 @@ using AITrafficEditor.Utility;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using System.Windows.Markup;
+using System.Xaml;
 using AITrafficEditor.Data;
 using System.Windows.Threading;
 using System.Threading;
@@ -102,7 +103,8 @@ namespace AITrafficEditor {
 			Data.AirCraftInformations source = null;
 			try {
 				using (FileStream reader = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read, FileShare.Read)) {
-					source = XamlReader.Load(reader) as Data.AirCraftInformations;
+					// Only the data library's types can be named in the file, so it can create nothing else.
+					source = XamlServices.Load(new XamlXmlReader(reader, new XamlSchemaContext(new[] { typeof(Data.AirCraftInformations).Assembly }))) as Data.AirCraftInformations;
 				}
 			} catch (Exception ex) {
 				MessageBox.Show(ex.Message, "Failed to open the A.I. Traffic file", MessageBoxButton.OK, MessageBoxImage.Error);

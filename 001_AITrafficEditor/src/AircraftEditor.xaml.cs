@@ -270,8 +270,9 @@ namespace AITrafficEditor
         }
 
         /// <summary>
-        /// Digit-only filter: a top-row digit passes only when Shift is not held, and every other
-        /// key is marked handled so it never reaches the box.
+        /// Number filter: Backspace and Delete always pass, a top-row or keypad digit or a decimal
+        /// point passes only when Shift is not held, and every other key is marked handled so it
+        /// never reaches the box.
         /// </summary>
         private void OnKeyDown(object sender, KeyEventArgs e)
         {
@@ -281,8 +282,14 @@ namespace AITrafficEditor
                 return;
             }
 
-            // The range check relies on Key.D0 to Key.D9 being consecutive enum values.
-            if (((int)e.Key >= (int)Key.D0) && ((int)e.Key <= (int)Key.D9))
+            if ((e.Key == Key.Back) || (e.Key == Key.Delete))
+            {
+                return;
+            }
+
+            // The range checks rely on Key.D0 to Key.D9 and Key.NumPad0 to Key.NumPad9 being
+            // consecutive enum values.
+            if ((((int)e.Key >= (int)Key.D0) && ((int)e.Key <= (int)Key.D9)) || (((int)e.Key >= (int)Key.NumPad0) && ((int)e.Key <= (int)Key.NumPad9)) || (e.Key == Key.Decimal) || (e.Key == Key.OemPeriod))
             {
                 if (shiftClick == false)
                     return;

@@ -27,7 +27,14 @@ namespace AITrafficEditor.Utility
         {
             // Opened writable so a chosen folder can be stored later; stays null if the key is
             // absent or cannot be opened for writing.
-            aiTrafficKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\AITrafficEditor\\1.1", true);
+            try
+            {
+                aiTrafficKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\AITrafficEditor\\1.1", true);
+            }
+            catch (System.Security.SecurityException)
+            {
+                aiTrafficKey = null;
+            }
 
             // Both lookups share aiTrafficKey, and a key created during the simulator lookup is
             // reused by the SDK lookup.
@@ -44,6 +51,7 @@ namespace AITrafficEditor.Utility
                 // The simulator's own registry entry wins; the saved value is read only when that
                 // key is missing, so a stale SetupPath still leads to the prompt.
                 fsxPath = (string)fsxkey.GetValue("SetupPath");
+                fsxkey.Close();
             }
             else if (aiTrafficKey != null)
             {
@@ -113,6 +121,7 @@ namespace AITrafficEditor.Utility
             if (sdkkey != null)
             {
                 sdkPath = (string)sdkkey.GetValue("SdkRootdir");
+                sdkkey.Close();
             }
             else if (aiTrafficKey != null)
             {

@@ -24,6 +24,11 @@ namespace AITrafficEditor.Tests
 
             Assert.Equal(100, item.TrafficDensity);
             Assert.Equal("N123AB", item.Registration);
+
+            Schedules two = new Schedules { new Schedule(), new Schedule() };
+            Assert.Throws<ArgumentException>(() => item.Schedules = new Schedules { new Schedule() });
+            item.Schedules = two;
+            Assert.Same(two, item.Schedules);
         }
 
         [Fact]

@@ -107,9 +107,7 @@ namespace AITrafficEditor.Data
             }
             set
             { 
-                // This compares the new value with typeKey, not with the current thumbnail, so
-                // assigning the same path again still raises a change notification.
-                if (this.typeKey != value)
+                if (this.thumbail != value)
                 {
                     if (string.IsNullOrEmpty(value))
                     {
@@ -218,10 +216,9 @@ namespace AITrafficEditor.Data
             }
             set
             {
-                // Any collection holding one or more schedules is rejected here, so only an empty
-                // collection can be assigned. A null value throws NullReferenceException before
-                // the check.
-                if (value.Count >= 1)
+                // A collection with fewer than two schedules is rejected here. A null value throws
+                // NullReferenceException before the check.
+                if (value.Count < 2)
                 {
                     throw new ArgumentException("Schedules should be at least 2");
                 }
@@ -260,8 +257,8 @@ namespace AITrafficEditor.Data
         public AircraftInformation()
         {
             this.trafficDensity = 1;
-            // Every new entry starts with an empty schedule list. The Schedules setter only
-            // accepts an empty collection.
+            // Every new entry starts with an empty schedule list, set directly because the
+            // Schedules setter only accepts two or more schedules.
             this.schedules = new Schedules();
             this.thumbail = thumbail = Path.Combine(Application.StartupPath, "thumbnail.jpg");
             // Defaults to the machine's local zone id. AdjustTime resolves this id with
@@ -320,12 +317,11 @@ namespace AITrafficEditor.Data
                 // the flight. FindSystemTimeZoneById throws if the stored id is not a known zone
                 // on this machine.
                 DateTime t = TimeZoneInfo.ConvertTimeToUtc(dt, TimeZoneInfo.FindSystemTimeZoneById(this.currentTimeZone));
-                // The day digit is written back unchanged (getDayInt - 1) and only hour and minute
-                // move to UTC; a shift that crosses midnight does not change the day. Example:
-                // "21930" parses to day 2 at 19:30, and with a zone at UTC+2 the result is
-                // "21730".
+                // The day digit (getDayInt - 1) moves with a shift that crosses midnight, wrapping
+                // within 0-6. Example: "20130" is day 2 at 01:30, and with a zone at UTC+2 the
+                // result is "12330".
                 result = string.Format("{0}{1:00}{2:00}",
-                                        getDayInt == 0 ? string.Empty : (getDayInt - 1).ToString(),
+                                        getDayInt == 0 ? string.Empty : ((getDayInt - 1 + (t.Date - dt.Date).Days + 7) % 7).ToString(),
                                         t.Hour,
                                         t.Minute);
             }

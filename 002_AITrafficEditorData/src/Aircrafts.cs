@@ -33,6 +33,7 @@ namespace AITrafficEditor.Data
             public const bool IsAutoRoute = true;
             public const bool IsTouchAndGo = true;
             public const double MinRunway = 5600;
+            public const double Radius = 10;
             public const double CruiseSpeed = 100;
         }
 
@@ -510,7 +511,7 @@ namespace AITrafficEditor.Data
 
                     if (!double.TryParse(m.Groups["Radius"].Value, out radius))
                     {
-                        radius = Default.MinRunway;
+                        radius = Default.Radius;
                     }
 
                     byte parkingType = ParseParkingType(m.Groups["ParkingType"].Value);
@@ -770,6 +771,9 @@ namespace AITrafficEditor.Data
         public int GetAllFSXTexture(Dispatcher dispatcher, out IList<Aircraft> removedItems)
         {
             int numItems = 0;
+            // Only the titles seen by this scan count, so an aircraft removed from disk since an
+            // earlier scan is removed too.
+            titles.Clear();
             string[] files = Directory.GetFiles(MSFsxPaths.AirplaneObjects, "aircraft.cfg", SearchOption.AllDirectories);
 
             foreach (string configFile in files)

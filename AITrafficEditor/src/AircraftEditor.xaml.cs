@@ -151,43 +151,43 @@ namespace AITrafficEditor
             if (cb.Name == dataRunwayTypeHard.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    runwayType |= 0x01;
+                    runwayType |= Constant.RunwayType.HARD;
             }
             if (cb.Name == dataRunwayTypeSoft.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    runwayType |= 0x02;
+                    runwayType |= Constant.RunwayType.SOFT;
             }
             if (cb.Name == dataRunwayTypeWater.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    runwayType |= 0x04;
+                    runwayType |= Constant.RunwayType.WATER;
             }
             if (cb.Name == dataRunwayTypeSnow.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    runwayType |= 0x08;
+                    runwayType |= Constant.RunwayType.SNOW;
             }
 
             if (cb.Name == dataParkingTypeGate.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    parkingType |= 0x01;
+                    parkingType |= Constant.ParkingType.GATE;
             }
             if (cb.Name == dataParkingTypeRamp.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    parkingType |= 0x02;
+                    parkingType |= Constant.ParkingType.RAMP;
             }
             if (cb.Name == dataParkingTypeCargo.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    parkingType |= 0x08;
+                    parkingType |= Constant.ParkingType.CARGO;
             }
             if (cb.Name == dataParkingTypeDock.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    parkingType |= 0x04;
+                    parkingType |= Constant.ParkingType.DOCK;
             }
         }
 
@@ -201,28 +201,28 @@ namespace AITrafficEditor
             if (cb.Name == dataRunwayTypeHard.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    runwayType |= 0x01;
+                    runwayType |= Constant.RunwayType.HARD;
                 else
                     runwayType &= 0xFE;
             }
             if (cb.Name == dataRunwayTypeSoft.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    runwayType |= 0x02;
+                    runwayType |= Constant.RunwayType.SOFT;
                 else
                     runwayType &= 0xFD;
             }
             if (cb.Name == dataRunwayTypeWater.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    runwayType |= 0x04;
+                    runwayType |= Constant.RunwayType.WATER;
                 else
                     runwayType &= 0xFB;
             }
             if (cb.Name == dataRunwayTypeSnow.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    runwayType |= 0x08;
+                    runwayType |= Constant.RunwayType.SNOW;
                 else
                     runwayType &= 0xF7;
             }
@@ -230,14 +230,14 @@ namespace AITrafficEditor
             if (cb.Name == dataParkingTypeGate.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    parkingType |= 0x01;
+                    parkingType |= Constant.ParkingType.GATE;
                 else
                     parkingType &= 0xFE;
             }
             if (cb.Name == dataParkingTypeRamp.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    parkingType |= 0x02;
+                    parkingType |= Constant.ParkingType.RAMP;
                 else
                     parkingType &= 0xFD;
             }
@@ -245,14 +245,14 @@ namespace AITrafficEditor
             if (cb.Name == dataParkingTypeDock.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    parkingType |= 0x04;
+                    parkingType |= Constant.ParkingType.DOCK;
                 else
                     parkingType &= 0xFB;
             }
             if (cb.Name == dataParkingTypeCargo.Name)
             {
                 if ((cb.IsChecked.HasValue) && (cb.IsChecked.Value == true))
-                    parkingType |= 0x08;
+                    parkingType |= Constant.ParkingType.CARGO;
                 else
                     parkingType &= 0xF7;
             }

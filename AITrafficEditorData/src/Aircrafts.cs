@@ -23,12 +23,12 @@ namespace AITrafficEditor.Data
             /// <summary>
             /// Runway flags are 0x01 hard, 0x02 soft, 0x04 water and 0x08 snow.
             /// </summary>
-            public const byte RunwayType = 0x01;
+            public const byte RunwayType = Constant.RunwayType.HARD;
             /// <summary>
             /// Parking flags are 0x01 gate, 0x02 ramp, 0x04 dock and 0x08 cargo, so 0x03 means gate
             /// and ramp.
             /// </summary>
-            public const byte ParkingType = 0x03;
+            public const byte ParkingType = Constant.ParkingType.GATE | Constant.ParkingType.RAMP;
             public const byte IFRUsage = 100;
             public const bool IsAutoRoute = true;
             public const bool IsTouchAndGo = true;
@@ -595,12 +595,12 @@ namespace AITrafficEditor.Data
         {
             string returnStr = string.Empty;
 
-            if ((runwayType & 0x01) == 0x01)
+            if ((runwayType & Constant.RunwayType.HARD) == Constant.RunwayType.HARD)
             {
                 returnStr = "HARD";
             }
 
-            if ((runwayType & 0x02) == 0x02)
+            if ((runwayType & Constant.RunwayType.SOFT) == Constant.RunwayType.SOFT)
             {
                 if (!string.IsNullOrEmpty(returnStr))
                 {
@@ -610,7 +610,7 @@ namespace AITrafficEditor.Data
                 returnStr += "SOFT";
             }
 
-            if ((runwayType & 0x08) == 0x08)
+            if ((runwayType & Constant.RunwayType.SNOW) == Constant.RunwayType.SNOW)
             {
                 if (!string.IsNullOrEmpty(returnStr))
                 {
@@ -620,7 +620,7 @@ namespace AITrafficEditor.Data
                 returnStr += "SNOW";
             }
 
-            if ((runwayType & 0x04) == 0x04)
+            if ((runwayType & Constant.RunwayType.WATER) == Constant.RunwayType.WATER)
             {
                 if (!string.IsNullOrEmpty(returnStr))
                 {
@@ -650,16 +650,16 @@ namespace AITrafficEditor.Data
                 switch (part)
                 {
                     case "SOFT":
-                        type |= 0x02;
+                        type |= Constant.RunwayType.SOFT;
                         break;
                     case "SNOW":
-                        type |= 0x08;
+                        type |= Constant.RunwayType.SNOW;
                         break;
                     case "WATER":
-                        type |= 0x04;
+                        type |= Constant.RunwayType.WATER;
                         break;
                     default:
-                        type |= 0x01;
+                        type |= Constant.RunwayType.HARD;
                         break;
                 }
             }
@@ -684,16 +684,16 @@ namespace AITrafficEditor.Data
                 switch (part)
                 {
                     case "GATE":
-                        type |= 0x01;
+                        type |= Constant.ParkingType.GATE;
                         break;
                     case "DOCK":
-                        type |= 0x04;
+                        type |= Constant.ParkingType.DOCK;
                         break;
                     case "CARGO":
-                        type |= 0x08;
+                        type |= Constant.ParkingType.CARGO;
                         break;
                     default:
-                        type |= 0x02;
+                        type |= Constant.ParkingType.RAMP;
                         break;
                 }
             }
@@ -709,12 +709,12 @@ namespace AITrafficEditor.Data
         {
             string returnStr = string.Empty;
 
-            if ((parkingType & 0x01) == 0x01)
+            if ((parkingType & Constant.ParkingType.GATE) == Constant.ParkingType.GATE)
             {
                 returnStr = "GATE";
             }
 
-            if ((parkingType & 0x02) == 0x02)
+            if ((parkingType & Constant.ParkingType.RAMP) == Constant.ParkingType.RAMP)
             {
                 if (!string.IsNullOrEmpty(returnStr))
                 {
@@ -724,7 +724,7 @@ namespace AITrafficEditor.Data
                 returnStr += "RAMP";
             }
 
-            if ((parkingType & 0x08) == 0x08)
+            if ((parkingType & Constant.ParkingType.CARGO) == Constant.ParkingType.CARGO)
             {
                 if (!string.IsNullOrEmpty(returnStr))
                 {
@@ -734,7 +734,7 @@ namespace AITrafficEditor.Data
                 returnStr += "CARGO";
             }
 
-            if ((parkingType & 0x04) == 0x04)
+            if ((parkingType & Constant.ParkingType.DOCK) == Constant.ParkingType.DOCK)
             {
                 if (!string.IsNullOrEmpty(returnStr))
                 {

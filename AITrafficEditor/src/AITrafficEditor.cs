@@ -76,8 +76,7 @@ namespace AITrafficEditor {
 		private void OnConfigure(object sender, RoutedEventArgs e) {
 			Data.Aircrafts source = aircrafts.Clone() as Data.Aircrafts;
 			Window2 wnd = new Window2(source);
-			var ret = wnd.ShowDialog();
-			if (ret == true) {
+			if (wnd.ShowDialog() == true) {
 				aircrafts = wnd.Source;
 			}
 		}

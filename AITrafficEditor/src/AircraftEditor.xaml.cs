@@ -289,7 +289,7 @@ namespace AITrafficEditor
 
             // The range checks rely on Key.D0 to Key.D9 and Key.NumPad0 to Key.NumPad9 being
             // consecutive enum values.
-            if ((((int)e.Key >= (int)Key.D0) && ((int)e.Key <= (int)Key.D9)) || (((int)e.Key >= (int)Key.NumPad0) && ((int)e.Key <= (int)Key.NumPad9)) || (e.Key == Key.Decimal) || (e.Key == Key.OemPeriod))
+            if (((e.Key >= Key.D0) && (e.Key <= Key.D9)) || ((e.Key >= Key.NumPad0) && (e.Key <= Key.NumPad9)) || (e.Key == Key.Decimal) || (e.Key == Key.OemPeriod))
             {
                 if (shiftClick == false)
                     return;

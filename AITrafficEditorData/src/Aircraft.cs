@@ -295,12 +295,10 @@ namespace AITrafficEditor.Data
         /// </summary>
         public object Clone()
         {
-            Aircraft obj = new Aircraft(this.typeKey, this.title,
+            return new Aircraft(this.typeKey, this.title,
                 this.cruiseSpeed, this.minRange, this.maxRange, this.minAltitude, this.maxAltitude,
                 this.minRunwayLength, this.runwayType, this.radius, this.parkingType,
                 this.ifrUsagePercentage, this.isAutoRoute, this.IsTouchAndGo, this.thumbnail);
-
-            return obj;
         }
         #endregion
     }

@@ -1001,8 +1001,7 @@ namespace AITrafficEditor.Data
             if (index < 0)
                 return TimeZoneInfo.Local.Id;
 
-            System.Collections.ObjectModel.ReadOnlyCollection<TimeZoneInfo> timeZones = TimeZoneInfo.GetSystemTimeZones();
-            return timeZones[index].Id;
+            return TimeZoneInfo.GetSystemTimeZones()[index].Id;
         }
     }
 }

@@ -125,7 +125,7 @@ namespace AITrafficEditor.Utility
             }
             else if (aiTrafficKey != null)
             {
-                sdkPath = ((string)aiTrafficKey.GetValue("SDKSetupPath"));
+                sdkPath = (string)aiTrafficKey.GetValue("SDKSetupPath");
             }
 
             // Valid only if Environment Kit\Traffic Toolbox SDK exists under the root.

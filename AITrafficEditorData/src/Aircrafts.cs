@@ -109,7 +109,7 @@ namespace AITrafficEditor.Data
             // Matches numbered `fltsim` sections in any letter case, such as "[FLTSIM.0]". Each
             // one describes one aircraft variant.
             Regex flightsimRegex = new Regex(@"^\s*(?i)\[fltsim\.[0-9]+\](?-i)$");
-            Regex airplaneGeometoryRegex = new Regex(@"\[airplane_geometry\](\s*|\\\\.*)?");
+            Regex airplaneGeometryRegex = new Regex(@"\[airplane_geometry\](\s*|\\\\.*)?");
             Regex referenceSpeedRegex = new Regex(@"\[Reference Speeds\](\s*|\\\\.*)?");
 
             using (StreamReader reader = File.OpenText(airplaneConfig))
@@ -152,7 +152,7 @@ namespace AITrafficEditor.Data
 
                                 cruiseSpeed = LookForCruiseSpeed(new StreamReader(stream));
                             }
-                            else if (airplaneGeometoryRegex.IsMatch(area))
+                            else if (airplaneGeometryRegex.IsMatch(area))
                             {
                                 radius = ParseAirplaneGeometry(new StreamReader(stream));
                             }

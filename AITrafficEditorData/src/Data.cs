@@ -30,7 +30,7 @@ namespace AITrafficEditor.Data
     {
         private string typeKey;
         private string title;
-        private string thumbail;
+        private string thumbnail;
         private string registration;
         private int trafficDensity;
 
@@ -103,11 +103,11 @@ namespace AITrafficEditor.Data
         {
             get
             {
-                return this.thumbail;
+                return this.thumbnail;
             }
             set
             { 
-                if (this.thumbail != value)
+                if (this.thumbnail != value)
                 {
                     if (string.IsNullOrEmpty(value))
                     {
@@ -119,11 +119,11 @@ namespace AITrafficEditor.Data
                     // set.
                     if (!File.Exists(value))
                     {
-                        this.thumbail = Path.Combine(Application.StartupPath, "thumbnail.jpg");
+                        this.thumbnail = Path.Combine(Application.StartupPath, "thumbnail.jpg");
                     }
                     else
                     {
-                        this.thumbail = value;
+                        this.thumbnail = value;
                     }
                     this.OnPropertyChanged("Thumbail");
                 }
@@ -260,7 +260,7 @@ namespace AITrafficEditor.Data
             // Every new entry starts with an empty schedule list, set directly because the
             // Schedules setter only accepts two or more schedules.
             this.schedules = new Schedules();
-            this.thumbail = thumbail = Path.Combine(Application.StartupPath, "thumbnail.jpg");
+            this.thumbnail = Path.Combine(Application.StartupPath, "thumbnail.jpg");
             // Defaults to the machine's local zone id. AdjustTime resolves this id with
             // FindSystemTimeZoneById.
             this.currentTimeZone = TimeZoneInfo.Local.Id;
@@ -274,7 +274,7 @@ namespace AITrafficEditor.Data
             // if its file no longer exists.
             cloned.TypeKey = this.typeKey;
             cloned.Title = this.title;
-            cloned.Thumbail = this.thumbail;
+            cloned.Thumbail = this.thumbnail;
             cloned.Registration = this.registration;
             // Density, rules and time zone go straight to the fields, which skips both validation
             // and change notification.

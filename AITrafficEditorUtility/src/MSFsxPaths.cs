@@ -38,11 +38,11 @@ namespace AITrafficEditor.Utility
 
             // Both lookups share aiTrafficKey, and a key created during the simulator lookup is
             // reused by the SDK lookup.
-            GetFsxpath();
-            GetSdkpath();
+            GetFsxPath();
+            GetSdkPath();
         }
 
-        private static void GetFsxpath()
+        private static void GetFsxPath()
         {
             RegistryKey fsxkey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Microsoft Games\\Flight Simulator\\10.0");
 
@@ -114,7 +114,7 @@ namespace AITrafficEditor.Utility
             airplaneObjects = Path.Combine(fsxPath, "SimObjects\\Airplanes");
         }
 
-        private static void GetSdkpath()
+        private static void GetSdkPath()
         {
             RegistryKey sdkkey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Microsoft Games\\Flight Simulator X SDK");
 

@@ -24,7 +24,7 @@ namespace AITrafficEditor
         /// True while either Shift key is held in a numeric box; OnKeyDown uses it to reject
         /// shifted digit keys.
         /// </summary>
-        bool shiftClick = false;
+        bool isShiftDown = false;
 
         public AircraftEditor()
         {
@@ -265,7 +265,7 @@ namespace AITrafficEditor
         {
             if ((e.Key == Key.LeftShift) || (e.Key == Key.RightShift))
             {
-                shiftClick = false;
+                isShiftDown = false;
             }
         }
 
@@ -278,7 +278,7 @@ namespace AITrafficEditor
         {
             if ((e.Key == Key.LeftShift) || (e.Key == Key.RightShift))
             {
-                shiftClick = true;
+                isShiftDown = true;
                 return;
             }
 
@@ -291,7 +291,7 @@ namespace AITrafficEditor
             // consecutive enum values.
             if (((e.Key >= Key.D0) && (e.Key <= Key.D9)) || ((e.Key >= Key.NumPad0) && (e.Key <= Key.NumPad9)) || (e.Key == Key.Decimal) || (e.Key == Key.OemPeriod))
             {
-                if (shiftClick == false)
+                if (isShiftDown == false)
                     return;
             }
 

@@ -102,7 +102,7 @@ namespace AITrafficEditor.Data
         /// </summary>
         private int ParseAirplaneConfig(string airplaneConfig, Dispatcher dispatcher)
         {
-            IList<Aircraft> temp = new List<Aircraft>();
+            IList<Aircraft> variants = new List<Aircraft>();
             double cruiseSpeed = 0;
             double radius = 0;
             int numItems = 0;
@@ -158,7 +158,7 @@ namespace AITrafficEditor.Data
                             }
                             else if (flightsimRegex.IsMatch(area))
                             {
-                                temp.Add(ParseFlightInfo(new StreamReader(stream), airplaneConfig));
+                                variants.Add(ParseFlightInfo(new StreamReader(stream), airplaneConfig));
                             }
                         }
 
@@ -174,7 +174,7 @@ namespace AITrafficEditor.Data
             int typeKeyIndex = GetIndex();
             Aircraft item;
 
-            foreach (Aircraft ac in temp)
+            foreach (Aircraft ac in variants)
             {
                 // Every title found is recorded, existing ones included, so that RemoveMissing
                 // keeps any aircraft still present on disk.
@@ -399,13 +399,13 @@ namespace AITrafficEditor.Data
                 return;
             }
 
-            Aircrafts tempColl = null;
+            Aircrafts loaded = null;
 
             try
             {
                 using (FileStream fs = new FileStream(aircraftsFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
-                    tempColl = XamlReader.Load(fs) as Aircrafts;
+                    loaded = XamlReader.Load(fs) as Aircrafts;
                 }
             }
             catch (Exception e)
@@ -415,7 +415,7 @@ namespace AITrafficEditor.Data
             }
 
             // The loaded items are appended to whatever this collection already holds.
-            foreach (Aircraft item in tempColl)
+            foreach (Aircraft item in loaded)
             {
                 Add(item);
             }
@@ -640,10 +640,10 @@ namespace AITrafficEditor.Data
         private byte ParseRunwayType(string runwayTypeStr)
         {
             byte type = 0;
-            string[] temp = runwayTypeStr.Split(new char[] { '|' });
+            string[] tokens = runwayTypeStr.Split(new char[] { '|' });
             string part;
 
-            foreach (string str in temp)
+            foreach (string str in tokens)
             {
                 part = str.Trim().ToUpper();
 
@@ -674,10 +674,10 @@ namespace AITrafficEditor.Data
         private byte ParseParkingType(string parkingTypeStr)
         {
             byte type = 0;
-            string[] temp = parkingTypeStr.Split(new char[] { '|' });
+            string[] tokens = parkingTypeStr.Split(new char[] { '|' });
             string part;
 
-            foreach (string str in temp)
+            foreach (string str in tokens)
             {
                 part = str.Trim().ToUpper();
 

@@ -16,8 +16,8 @@ namespace AITrafficEditor {
 			e.Handled = true;
 		}
 	}
-	public partial class Window1 : Window {
-		public Window1() {
+	public partial class SplashWindow : Window {
+		public SplashWindow() {
 			InitializeComponent();
 		}
 	}
@@ -58,12 +58,12 @@ namespace AITrafficEditor {
 				isError = true;
 			}
 			if (!isError) {
-				Window1 wnd1 = new Window1();
-				wnd1.Show();
+				SplashWindow splash = new SplashWindow();
+				splash.Show();
 				aircrafts = new Data.Aircrafts();
 				aircrafts.LoadDefaultAircraftFile(null);
 				Thread.Sleep(1000);
-				wnd1.Close();
+				splash.Close();
 			}
 			Initialized += new EventHandler(MainWindow_Initialized);
 			InitializeComponent();
@@ -75,7 +75,7 @@ namespace AITrafficEditor {
 		}
 		private void OnConfigure(object sender, RoutedEventArgs e) {
 			Data.Aircrafts source = aircrafts.Clone() as Data.Aircrafts;
-			Window2 wnd = new Window2(source);
+			ConfigureWindow wnd = new ConfigureWindow(source);
 			if (wnd.ShowDialog() == true) {
 				aircrafts = wnd.Source;
 			}

@@ -6,14 +6,14 @@ using AITrafficEditor.Data;
 
 namespace AITrafficEditor
 {
-    public partial class Window2 : Window
+    public partial class ConfigureWindow : Window
     {
         private Aircrafts source;
 
         /// <summary>
         /// Edits the given catalogue in place; MainWindow passes a clone, so Cancel keeps its own.
         /// </summary>
-        public Window2(Aircrafts source)
+        public ConfigureWindow(Aircrafts source)
         {
             this.source = source;
             InitializeComponent();

@@ -29,6 +29,9 @@ namespace AITrafficEditor.Tests
             Assert.Throws<ArgumentException>(() => item.Schedules = new Schedules { new Schedule() });
             item.Schedules = two;
             Assert.Same(two, item.Schedules);
+            Schedules empty = new Schedules();
+            item.Schedules = empty;
+            Assert.Same(empty, item.Schedules);
         }
 
         [Fact]

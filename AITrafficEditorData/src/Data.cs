@@ -216,9 +216,10 @@ namespace AITrafficEditor.Data
             }
             set
             {
-                // A collection with fewer than two schedules is rejected here. A null value throws
+                // A collection of exactly one schedule is rejected here; an empty one (as every new
+                // entry starts with) or one of two or more is taken. A null value throws
                 // NullReferenceException before the check.
-                if (value.Count < 2)
+                if (value.Count == 1)
                 {
                     throw new ArgumentException("Schedules should be at least 2");
                 }
